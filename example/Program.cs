@@ -7,7 +7,8 @@ using com.jalvanix.zmrunlib.appcom.plugin.redis;
 var config = new ZmHash();
 foreach (var setting in args.TakeWhile(a => a.Contains('=')))
 {
-    config.Add(setting.Split('=', 2)[0], setting.Split('=', 2)[1]);
+    var pair = setting.Split('=', 2);
+    config.Add(pair[0], pair[1]);
 }
 var command = args.SkipWhile(a => a.Contains('=')).ToArray();
 BaseCache Cache() => RedisCache.CreateByConfig(config);
