@@ -39,7 +39,7 @@ namespace com.jalvanix.zmrunlib.appcom.plugin.redis
 
             var strKey = strHost + "__" + intPort + "__" + share;
             // The check and the later TryAdd are not atomic, so two callers can both connect; the
-            // losing instance is still returned but never stored.
+            // loser closes its connection and returns the stored instance.
             if (CacheInstanceDic.ContainsKey(strKey))
             {
                 return CacheInstanceDic[strKey];
@@ -53,7 +53,11 @@ namespace com.jalvanix.zmrunlib.appcom.plugin.redis
 
             objMemCache.IsSharedCache = share > 0;
 
-            CacheInstanceDic.TryAdd(strKey, objMemCache);
+            if (!CacheInstanceDic.TryAdd(strKey, objMemCache))
+            {
+                objCache.Multiplexer.Dispose();
+                return CacheInstanceDic[strKey];
+            }
 
             return objMemCache;
         }
@@ -103,7 +107,7 @@ namespace com.jalvanix.zmrunlib.appcom.plugin.redis
         public static void TestRaw()
         {
             // 连接到 Redis 服务器
-            var redis = ConnectionMultiplexer.Connect("127.0.0.1:6379");
+            using var redis = ConnectionMultiplexer.Connect("127.0.0.1:6379");
 
             // 获取 Redis 数据库实例
             var db = redis.GetDatabase();
