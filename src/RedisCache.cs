@@ -45,21 +45,21 @@ namespace com.jalvanix.zmrunlib.appcom.plugin.redis
                 return CacheInstanceDic[strKey];
             }
 
-            RedisCache objMemCache = new RedisCache();
+            RedisCache objRedisCache = new RedisCache();
             // Connect blocks and throws if the server cannot be reached, so nothing is cached on
             // failure.
             var objCache = ConnectionMultiplexer.Connect(strHost + ":" + intPort).GetDatabase();
-            objMemCache.ObjCache = objCache;
+            objRedisCache.ObjCache = objCache;
 
-            objMemCache.IsSharedCache = share > 0;
+            objRedisCache.IsSharedCache = share > 0;
 
-            if (!CacheInstanceDic.TryAdd(strKey, objMemCache))
+            if (!CacheInstanceDic.TryAdd(strKey, objRedisCache))
             {
                 objCache.Multiplexer.Dispose();
                 return CacheInstanceDic[strKey];
             }
 
-            return objMemCache;
+            return objRedisCache;
         }
 
         public override string GetCacheString(string CacheKey)
