@@ -66,7 +66,7 @@ namespace com.jalvanix.zmrunlib.appcom.plugin.redis
         {
             var sKey = ConvertCacheKey(CacheKey);
             // A missing key comes back as null.
-            return (string)ObjCache.StringGet(sKey);
+            return ObjCache.StringGet(sKey);
         }
 
         public override void SetCacheString(string CacheKey, string objObject)
