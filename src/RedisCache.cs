@@ -84,7 +84,7 @@ namespace com.jalvanix.zmrunlib.appcom.plugin.redis
             ObjCache.StringSet(sKey, objObject, new TimeSpan(Seconds / 3600, Seconds % 3600 / 60, Seconds % 60));
         }
 
-        //'清除数据
+        //清除数据
         public override void RemoveCache(string CacheKey)
         {
             var sKey = ConvertCacheKey(CacheKey);
